@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public class BillingController : MonoBehaviour {
     static BillingController s_Controller;

@@ -6,10 +6,9 @@ public class Help : Manager
 	public Texture[] texturasPasos;
 	private bool salir;
 	/// <summary>
-	/// Starts on the last page, the credits, not on page 0. Valid range is 0 to 9, matching
-	/// ultimoPasoAyuda in OnGUI.
+	/// Starts on page 0, "Main Screen". Valid range is 0 to 9, matching ultimoPasoAyuda in OnGUI.
 	/// </summary>
-	private int pasoAyuda = 9;
+	private int pasoAyuda = 0;
 	
 	/// <summary>
 	/// Escape only raises the quit prompt. OnGUI draws it and acts on the answer, so nothing leaves

@@ -155,13 +155,14 @@ public class LanguageManager
 			LoadData();
 		}
 		
-		// Always English ordinals whatever the language. Numbers from 4 up get "th", so 11 gives
-		// "11th" and 21 gives "21th".
+		// English numbers from 4 up get "th", so 11 gives "11th" and 21 gives "21th".
+		if(mLenguaje.Equals("es"))
+			return TextoOrdinalES(numero);
 		return TextoOrdinalEN(numero);
 	}
 	
 	private string TextoOrdinalES(int numero){
-		return string.Empty + numero + "Âº";
+		return string.Empty + numero + "º";
 	}
 	
 	private string TextoOrdinalEN(int numero){

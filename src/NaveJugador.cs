@@ -3,6 +3,8 @@ using UnityEngine;
 public class NaveJugador : Nave {
 
 	public float anguloGiro;
+	/// <summary>Upgrade levels that the computer ships draw from; also the highest level a setter accepts.</summary>
+	public const int num_niveles = max_nivel_aceleracion;
 
 	public NaveJugador (){
 
@@ -16,7 +18,7 @@ public class NaveJugador : Nave {
 		// sensitivity at 1, by default.
 		mVibrar = PlayerPrefs.GetInt("Vibrate", 0) > 0 ? true : false;
 		mSensibilidadFiltrado = PlayerPrefs.GetFloat("Filter", 1);
-		mSensibilidadGiro = PlayerPrefs.GetFloat("St Sensitivity", 1);
+		mSensibilidadGiro = PlayerPrefs.GetFloat("Sensitivity", 1);
 	}
 
 	private Vector3 mAcelerometroFiltrado;

@@ -250,10 +250,10 @@ public class RaceManager : Manager
 					// Near the booster's upper limit (within 0.3 s) the camera pulls back and the
 					// pitch ramps from 1 up toward 2. Near zero it moves forward again and the
 					// pitch ramps back down.
-					if(tiempo >= NaveJugador.valor_aceleracion_booster - 0.3f)
+					if(tiempo >= NaveJugador.tiempo_uso_booster - 0.3f)
 					{
 						camaraNave.transform.Translate((-20f) * Vector3.forward * Time.deltaTime);
-						pitchFactor = 1f + (NaveJugador.valor_aceleracion_booster - tiempo) / 0.3f;
+						pitchFactor = 1f + (NaveJugador.tiempo_uso_booster - tiempo) / 0.3f;
 					}
 					else if(tiempo <= 0.3f)
 					{
@@ -411,8 +411,9 @@ public class RaceManager : Manager
 				
 				//Texto tiempos por vuelta
 				int numero_vuelta = naves[0].GetComponent<NaveJugador>().getNumeroVuelta();
-				// Laps are numbered from 1. The current, unfinished lap is listed as well.
-				for(int vuelta = 1; vuelta <= numero_vuelta; vuelta++)
+				// Laps are numbered from 1. The current, unfinished lap is listed as well; on the frame
+				// the last lap ends the lap number is already one past the laps.
+				for(int vuelta = 1; vuelta <= numero_vuelta && vuelta <= num_vueltas; vuelta++)
 				{
 					
 					float tiempo = naves[0].GetComponent<NaveJugador>().getTiempoVuelta(vuelta);
@@ -1339,7 +1340,7 @@ public class RaceManager : Manager
 		// current charge time.
 		if(naves[0].GetComponent<NaveJugador>().usandoBooster())
 		{
-			cargaBooster = NaveJugador.valor_aceleracion_booster;
+			cargaBooster = NaveJugador.tiempo_uso_booster;
 		}
 		
 		float size = 64;
