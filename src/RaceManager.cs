@@ -668,9 +668,9 @@ public class RaceManager : Manager
                     // frames.
                     repartirPuntos();
                     popularidadExtra = 0f;
-                    // If repartirPuntos reached a new rank, the rank screen is shown before the
-                    // hangar is loaded.
-                    if (!nuevoNivel)
+                    // If repartirPuntos reached a new rank or the Hall of Fame, its screen is shown
+                    // before the hangar is loaded.
+                    if (!nuevoNivel && !salonFama)
                     {
                         m_AdMobController.GetComponent<AdMobController>().HideBanner();
                         AdBuddizBinding.showAd();

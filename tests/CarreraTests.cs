@@ -17,6 +17,23 @@ public class CarreraTests
 	}
 
 	[Fact]
+	public void AlRangoMaximoLaPopularidadLlenaLlevaAlSalonDeLaFama()
+	{
+		Juego.Iniciar();
+		JugadorGuardado();
+		PlayerPrefs.SetInt("Level", Jugador.max_level);
+		PlayerPrefs.SetFloat("Popularity", 99.9f);
+		Juego.Correr("Track1");
+		Juego.Pilotar(240f);
+		Juego.Click("Continue");
+		Juego.Ve("HALL OF FAME!");
+		Juego.Click("Continue");
+		Assert.Equal("Hangar", Engine.scene);
+		Juego.Ve("Rank: Master");
+		Assert.Equal(1, PlayerPrefs.GetInt("Hall of Fame"));
+	}
+
+	[Fact]
 	public void UnaCarreraDeLaSalidaAlInformeYDeVueltaAlHangar()
 	{
 		Juego.Iniciar();
@@ -186,7 +203,7 @@ public class CarreraTests
 		Juego.Click(es("GO!"));
 		Juego.Run("wait 7.5");
 		Juego.Pilotar(12f);
-		Assert.Contains(Engine.drawn, d => d.style == "EtiquetaPosSector" && d.text.Contains("º "));
+		Assert.Contains(Engine.drawn, d => d.style == "EtiquetaPosSector" && System.Text.RegularExpressions.Regex.IsMatch(d.text, "^[1-6]º "));
 		Assert.DoesNotContain(Engine.drawn, d => d.style == "EtiquetaPosSector" && d.text.Contains("th "));
 	}
 }
