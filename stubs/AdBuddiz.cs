@@ -4,21 +4,14 @@ using UnityEngine;
 
 public static class AdBuddizBinding
 {
-	public static bool adsEnabled { get; private set; } = true;
-	public static int adsShown { get; private set; }
+	static bool mMostrar = true;
 
-	internal static void Reiniciar()
-	{
-		adsEnabled = true;
-		adsShown = 0;
-	}
+	internal static void Reiniciar() { mMostrar = true; }
 
 	public static void showAd()
 	{
-		if (!adsEnabled) return;
-		adsShown++;
-		Engine.Evento("ad shown");
+		if (mMostrar) Engine.Evento("ad shown");
 	}
 
-	public static void mostrarAds(bool mostrar) { adsEnabled = mostrar; }
+	public static void mostrarAds(bool mostrar) { mMostrar = mostrar; }
 }

@@ -27,11 +27,9 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object obj && this == obj; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-		/// <summary>Clones a GameObject with its children and components, or a component's object.</summary>
+		/// <summary>Clones a GameObject with its children and components.</summary>
 		public static Object Instantiate(Object original)
 		{
-			if (original is Component c)
-				return Engine.Clonar(c.gameObject, null).GetComponent(c.GetType());
 			if (original is GameObject go)
 				return Engine.Clonar(go, null);
 			throw new ArgumentException("The Object you want to instantiate is null.");
@@ -314,11 +312,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
-	}
+	public enum RigidbodyConstraints { None = 0, FreezePositionY = 4, FreezeRotationX = 16, FreezeRotationZ = 64 }
 
 	public enum ForceMode { Force = 0, Impulse = 1 }
 
@@ -351,9 +345,7 @@ namespace UnityEngine
 			velocity = velocity + mFuerza * (dt / mass) + mImpulso / mass;
 			if (useGravity)
 				velocity = velocity + new Vector3(0f, -9.81f * dt, 0f);
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
 			transform.position = transform.position + velocity * dt;
 			mFuerza = Vector3.zero;
 			mImpulso = Vector3.zero;
