@@ -222,11 +222,7 @@ namespace UnityEngine
 			mDesplazamientos = new Dictionary<string, Vector2>(source.mDesplazamientos);
 		}
 
-		public void SetColor(string name, Color value)
-		{
-			mColores[name] = value;
-			if (name == "_Color") color = value;
-		}
+		public void SetColor(string name, Color value) { mColores[name] = value; }
 
 		public void SetTextureOffset(string name, Vector2 value) { mDesplazamientos[name] = value; }
 
