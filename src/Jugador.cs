@@ -61,7 +61,8 @@ public class Jugador : MonoBehaviour
 		salonFama = PlayerPrefs.GetInt("Hall of Fame") > 0;
 
 		naves = new ArrayList();
-		int numNaves = PlayerPrefs.GetInt("Ships", 0);
+		// Un jugador nuevo, sin naves guardadas, empieza con el modelo 1 sin mejoras
+		int numNaves = System.Math.Max(1, PlayerPrefs.GetInt("Ships", 0));
 		for (int i = 0; i < numNaves; i++)
 		{
 			NaveJugador nave = new NaveJugador();
@@ -72,15 +73,6 @@ public class Jugador : MonoBehaviour
 			nave.setNivelGiro(PlayerPrefs.GetInt("Ship" + i + "Gyroscopes", 0));
 			nave.setNivelTurbo(PlayerPrefs.GetInt("Ship" + i + "Turbo", 0));
 			nave.setNivelBooster(PlayerPrefs.GetInt("Ship" + i + "Booster", 0));
-			naves.Add(nave);
-		}
-		// Un jugador nuevo empieza con el modelo 1 sin mejoras
-		if (naves.Count == 0)
-		{
-			NaveJugador nave = new NaveJugador();
-			ModeloNave modelo = new ModeloNave();
-			modelo.cargarModelo(1);
-			nave.setModelo(modelo);
 			naves.Add(nave);
 		}
 		naveActual = PlayerPrefs.GetInt("CurrentShip", 0);
