@@ -140,6 +140,9 @@ public static class Scenes
 		GameObject rocas = new GameObject("Rocks");
 		rocas.AddComponent<Renderer>();
 		rocas.AddComponent<OcultarElemento>().nivelDetalle = 2;
+		GameObject asteroides = new GameObject("Asteroids");
+		asteroides.AddComponent<Renderer>();
+		asteroides.AddComponent<OcultarElemento>().nivelDetalle = 1;
 		GameObject mar = new GameObject("Sea");
 		mar.AddComponent<Renderer>();
 		SimularMar simular = mar.AddComponent<SimularMar>();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -67,19 +68,19 @@ public class Escenario : MonoBehaviour
 		nivel = Convert.ToInt32(leer.ReadLine());
 		maxModelo = Convert.ToInt32(leer.ReadLine());
 		numWaypoints = Convert.ToInt32(leer.ReadLine());
-		densidadAtmosfera = Mathf.Clamp(Convert.ToSingle(leer.ReadLine()), 0, 1);
+		densidadAtmosfera = Mathf.Clamp(Convert.ToSingle(leer.ReadLine(), CultureInfo.InvariantCulture), 0, 1);
 		for (int i = 0; i < num_puestos; i++)
 			premios[i] = Convert.ToInt32(leer.ReadLine());
 		for (int i = 0; i < num_puestos; i++)
-			popularidades[i] = Convert.ToSingle(leer.ReadLine());
+			popularidades[i] = Convert.ToSingle(leer.ReadLine(), CultureInfo.InvariantCulture);
 		premioRecordVuelta = Convert.ToInt32(leer.ReadLine());
 		premioRecordCarrera = Convert.ToInt32(leer.ReadLine());
 		premioVueltaPerfecta = Convert.ToInt32(leer.ReadLine());
 		premioCarreraPerfecta = Convert.ToInt32(leer.ReadLine());
-		popularidadRecordVuelta = Convert.ToSingle(leer.ReadLine());
-		popularidadRecordCarrera = Convert.ToSingle(leer.ReadLine());
-		popularidadVueltaPerfecta = Convert.ToSingle(leer.ReadLine());
-		popularidadCarreraPerfecta = Convert.ToSingle(leer.ReadLine());
+		popularidadRecordVuelta = Convert.ToSingle(leer.ReadLine(), CultureInfo.InvariantCulture);
+		popularidadRecordCarrera = Convert.ToSingle(leer.ReadLine(), CultureInfo.InvariantCulture);
+		popularidadVueltaPerfecta = Convert.ToSingle(leer.ReadLine(), CultureInfo.InvariantCulture);
+		popularidadCarreraPerfecta = Convert.ToSingle(leer.ReadLine(), CultureInfo.InvariantCulture);
 		descripcion = leer.ReadToEnd();
 		leer.Dispose();
 

@@ -67,9 +67,16 @@ public class MainMenu : Manager {
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			if(about)
+			{
+				m_AdMobController.GetComponent<AdMobController>().ShowBanner();
 				about = false;
+			}
 			else if(options)
+			{
+				PlayerPrefs.SetFloat("Sensitivity", valorSensitivity);
+				m_AdMobController.GetComponent<AdMobController>().ShowBanner();
 				options = false;
+			}
 			else
 			{
 				textoAviso = "TextoPreguntaQuit";

@@ -59,6 +59,9 @@ public class Manager : MonoBehaviour
 		
 		anchoBotonAviso = anchoAviso / 3;
 		
+		// The prompt's own buttons answer even while a notice is up; the notice is closed with it.
+		bool avisoAbierto = mostrarAviso;
+		mostrarAviso = false;
 		if(boton(new Rect(anchoAviso/9, altoAviso - altoBotonAviso - 10, anchoBotonAviso, altoBotonAviso), "YES"))
 		{
 			mostrarAviso = false;
@@ -70,6 +73,8 @@ public class Manager : MonoBehaviour
 			respuesta = 2;
 		}
 		
+		if(respuesta == 0)
+			mostrarAviso = avisoAbierto;
 		GUI.EndGroup();
 		GUI.depth = 1;
 		

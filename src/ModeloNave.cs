@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -131,13 +132,13 @@ public class ModeloNave
 		    valorLeido = leer.ReadLine();
 		    this.nombreModelo = valorLeido;
 			valorLeido = leer.ReadLine();
-		    this.setMaxVelocidadKmH  (Convert.ToSingle(valorLeido));
+		    this.setMaxVelocidadKmH  (Convert.ToSingle(valorLeido, CultureInfo.InvariantCulture));
 			valorLeido = leer.ReadLine();
-		    this.setAceleracionKm  (Convert.ToSingle(valorLeido));
+		    this.setAceleracionKm  (Convert.ToSingle(valorLeido, CultureInfo.InvariantCulture));
 			valorLeido = leer.ReadLine();
-		    this.setVelocidadGiro (Convert.ToSingle(valorLeido));
+		    this.setVelocidadGiro (Convert.ToSingle(valorLeido, CultureInfo.InvariantCulture));
 			valorLeido = leer.ReadLine();
-		    this.setAerodinamica  (Convert.ToSingle(valorLeido));
+		    this.setAerodinamica  (Convert.ToSingle(valorLeido, CultureInfo.InvariantCulture));
 			valorLeido = leer.ReadLine();
 		    this.setPrecio (Convert.ToInt32(valorLeido));
 			valorLeido = leer.ReadToEnd();

@@ -311,8 +311,8 @@ public abstract class Nave : MonoBehaviour
     else {
       // potenciamos la aceleracion, no podemos frenar
       if (signo < 0.0f){
-        // Under the top speed, braking is made twice as strong as accelerating.
-        signo = -2.0f;
+        // Under the top speed, braking is made at least twice as strong as accelerating.
+        signo = signo < -2.0f ? signo : -2.0f;
       }
     }
     aceleracion_actual = getAceleracion()*signo;
@@ -508,7 +508,7 @@ public abstract class Nave : MonoBehaviour
       float angulo = Vector3.Angle(hacia_adelante, camino);
       Vector3 normal = Vector3.Cross(hacia_adelante, camino);
       float signo_giro = -1.0f;
-      if (normal.y > hacia_adelante.y){
+      if (normal.y > 0f){
         signo_giro = 1.0f;
       }
       /* correcion por si mira para otro lado */
@@ -642,6 +642,7 @@ public abstract class Nave : MonoBehaviour
       setNivelGiro(nave.getNivelGiro());
       setNivelTurbo(nave.getNivelTurbo());
       this.setNivelBooster(nave.getNivelBooster());
+      setNivelVampire(nave.getNivelVampire());
     }
 
     public virtual void simularTiempoFinal(){

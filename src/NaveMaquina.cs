@@ -69,8 +69,9 @@ public class NaveMaquina : Nave {
     Vector3 velocidad = rigidbody.velocity;
 
     GameObject waypoint = raceManager.getWaypoint(indice_waypoint);
-    Vector3 posicionObjetivo = waypoint.transform.position;
-		Debug.DrawLine (posicionObjetivo, posicionObjetivo + waypoint.transform.TransformDirection(new Vector3(1f, 0f, 0f) * errorObjetivo), Color.black);
+    // The ship aims at the gate's point errorObjetivo metres across its centre.
+    Vector3 posicionObjetivo = waypoint.transform.position + waypoint.transform.TransformDirection(new Vector3(1f, 0f, 0f) * errorObjetivo);
+		Debug.DrawLine (waypoint.transform.position, posicionObjetivo, Color.black);
     Vector3 normalObjetivo = waypoint.transform.TransformDirection(new Vector3(0.0f, -1f, 0.0f));
 
     
@@ -109,7 +110,7 @@ public class NaveMaquina : Nave {
     if (plano_delante){
 		Vector3 normal = Vector3.Cross(hacia_adelante, camino);
 		float signo_giro = -1.0f;
-		if (normal.y > hacia_adelante.y){
+		if (normal.y > 0f){
 			signo_giro = 1.0f;
 		}
 		velocidad_giro = signo_giro * angulo;
@@ -121,7 +122,7 @@ public class NaveMaquina : Nave {
 		if(distancia_restante > 100f && angulo > 20f){
 			Vector3 normal = Vector3.Cross(hacia_adelante, camino);
 			float signo_giro = -1.0f;
-			if (normal.y > hacia_adelante.y){
+			if (normal.y > 0f){
 				signo_giro = 1.0f;
 			}
 			velocidad_giro = signo_giro * angulo;
@@ -139,7 +140,7 @@ public class NaveMaquina : Nave {
 		  angulo = Vector3.Angle(hacia_adelante, direccion);
 	      Vector3 normal = Vector3.Cross(hacia_adelante, direccion);
 	      float signo_giro = -1f;
-	      if (normal.y > hacia_adelante.y){
+	      if (normal.y > 0f){
 	        signo_giro = 1f;
 	      }
 	      velocidad_giro = signo_giro * angulo;
@@ -158,7 +159,7 @@ public class NaveMaquina : Nave {
     }
     // If turning the needed angle in the time left to reach the gate exceeds the turn rate, it
     // brakes and turns at the maximum rate.
-    if (Mathf.Abs(velocidad_giro/correccion_velocidad) > getVelocidadGiro()){
+    if (correccion_velocidad > 0f && Mathf.Abs(velocidad_giro/correccion_velocidad) > getVelocidadGiro()){
     	signo_aceleracion = -1.0f;
 
     	velocidad_giro = getVelocidadGiro() *  (velocidad_giro/Mathf.Abs( velocidad_giro));
@@ -225,7 +226,7 @@ public class NaveMaquina : Nave {
 	
 			Vector3 normalObj = Vector3.Cross(haciaAdelante, caminoObj);//normal
 			float signoAngObj = -1f;
-			if (normalObj.y > haciaAdelante.y){
+			if (normalObj.y > 0f){
 				signoAngObj = 1f;
 			}
 	

@@ -9,8 +9,8 @@ public class OcultarElemento : MonoBehaviour {
 	}
 
 	void Awake(){
-		// The object stays visible only when its level matches the current quality exactly.
-		if (DetailManager.Instance.GetQuality() != nivelDetalle){
+		// The object is hidden when its level is above the current quality.
+		if (nivelDetalle > DetailManager.Instance.GetQuality()){
 			renderer.enabled = false;
 		}
 	}

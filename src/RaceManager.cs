@@ -537,7 +537,7 @@ public class RaceManager : Manager
                 // If the box would leave more than 80 px of margin, it grows by the excess.
                 if (Screen.height - height > 80f)
                 {
-                    height -= Screen.height - height - 80f;
+                    height += Screen.height - height - 80f;
                 }
                 float x = (Screen.width - width) / 2f;
                 float y = (Screen.height - 85 - height) / 2f;
@@ -799,7 +799,7 @@ public class RaceManager : Manager
 				// A point 0.001 further along the curve gives the local direction, and the
 				// ribbon's sideways edge is built from it.
 				Vector2 posicion_2d2 = getValorSpline(wp1 + 0.1f * pos1 + 0.001f, wp);
-				Vector3 posicion_actual2 = new Vector3(posicion_2d2.x, y_anterior, posicion_2d2.y);
+				Vector3 posicion_actual2 = new Vector3(posicion_2d2.x, posicion_actual.y, posicion_2d2.y);
 				
                 //Obtiene la derecha del camino
                 Vector3 observador = posicion_actual2-posicion_actual;
@@ -810,9 +810,8 @@ public class RaceManager : Manager
                 //Segundo vertice de la pareja, vertice del límite derecho
                 Vector3 vertice2 = posicion_actual + Vector3.Cross(direccion, Vector3.up) * 40f;
 
-                // This adds squared step lengths, not distances, so the texture's v coordinate
-                // grows with the square of each step.
-                distancia_recorrida += (posicion_actual - pos_anterior).sqrMagnitude;
+                // The texture's v coordinate follows the distance along the track.
+                distancia_recorrida += (posicion_actual - pos_anterior).magnitude;
 
                 //Añade el vértice y el número del vértice
                 vertices[2 * (10 * wp + posicion)] = matrizConversionLocal.MultiplyPoint(vertice1);
@@ -830,7 +829,7 @@ public class RaceManager : Manager
         //Último vértice
         vertices[2 * (numWP+1)*10] = vertices[0];
         vertices[2 * (numWP+1)*10 + 1] = vertices[1];
-        distancia_recorrida += (waypoints[0].transform.position - new Vector3(0f, 5f, 0f) - pos_anterior).sqrMagnitude;
+        distancia_recorrida += (waypoints[0].transform.position - new Vector3(0f, 5f, 0f) - pos_anterior).magnitude;
 
         float v_tex2 = distancia_recorrida / 1600f;
         coordsTextura[2*(numWP +1)*10] = new Vector2(v_tex2,0);
@@ -1007,7 +1006,7 @@ public class RaceManager : Manager
 				float distance = (una_nave.transform.position - otra_nave.transform.position).sqrMagnitude;
 				float predictionTime =  predictNearestApproachTime(una_nave, otra_nave);
 				//Si las naves están ya cerca o próximas a una colisión
-				if(distance <= predictionAwareness || predictionTime <= 3 )
+				if(predictionTime >= 0 && (distance <= predictionAwareness || predictionTime <= 3))
 				{
                     float min_separation = computeNearestApproachPositions(una_nave, otra_nave, predictionTime);
                     if (min_separation <= distancia_colision * distancia_colision)
@@ -1507,14 +1506,18 @@ public class RaceManager : Manager
 	
 	private void actualizarTextoWP()
 	{
-		// A fresh array is built each time, so missing rows show as empty strings in OnGUI.
+		// A fresh array is built each time; every row is filled below, empty where nothing is shown.
 		textoPosicionSector = new string[num_vueltas, 2]; //Primera columna posición, segunda columna tiempo
 		//Si es anterior al primer WP no lo mostrará
 		int ultimo_waypoint = naves[0].GetComponent<NaveJugador>().getUltimoWP();
-		// Nothing is shown before the player's first gate. OnGUI then finds null entries in the
-		// new array.
+		// Nothing is shown before the player's first gate.
 		if(ultimo_waypoint < 0)
 		{
+			for(int i = 0; i < num_vueltas; i++)
+			{
+				textoPosicionSector[i,0] = string.Empty;
+				textoPosicionSector[i,1] = string.Empty;
+			}
 			return;
 		}
 		int numeroVuelta = naves[0].GetComponent<NaveJugador>().getNumeroVuelta();

@@ -47,9 +47,18 @@ public class CarreraTests
 		Juego.Ve("READY!");
 		Juego.Run("wait 1.5");
 		Juego.Ve("<Count3>");
-		Juego.Run("wait 2.5");
+		NaveMaquina[] rivales = Enumerable.Range(1, 5).Select(i => GameObject.Find("Nave" + i).GetComponent<NaveMaquina>()).ToArray();
+		Assert.All(rivales, Assert.NotNull);
+		// Off the gate's line at rest, the computer ships set off forward, not backward.
+		for (float t = 0f; t < 2.49f; t += Engine.step)
+		{
+			Engine.Frame();
+			Assert.All(rivales, n => Assert.True(Vector3.Dot(n.rigidbody.velocity, n.transform.TransformDirection(new Vector3(-1f, 0f, 0f))) >= 0f));
+		}
 		Juego.Ve("GO!");
-		Assert.All(Enumerable.Range(1, 5), i => Assert.NotNull(GameObject.Find("Nave" + i).GetComponent<NaveMaquina>()));
+		// The map's track ribbon is 80 wide, with the gates at ground level.
+		Mesh mapa = GameObject.Find("Race").GetComponent<RaceManager>().mallaCircuito.mesh;
+		Assert.Equal(80f, (mapa.vertices[1] - mapa.vertices[0]).magnitude, 1);
 
 		Juego.Pilotar(40f);
 		Juego.Ve("Lap: 2/3");
@@ -157,6 +166,7 @@ public class CarreraTests
 			Juego.Correr("Track1");
 			bool alta = calidad == "High";
 			Assert.Equal(alta, GameObject.Find("Rocks").renderer.enabled);
+			Assert.Equal(alta, GameObject.Find("Asteroids").renderer.enabled);
 			Assert.Equal(alta ? "Planet" : "PlanetLow", GameObject.Find("Planet").renderer.material.name);
 			Assert.Equal(alta ? "Nave1" : "Nave1Low", GameObject.Find("spaceship0").renderer.material.name);
 			Assert.Equal(alta ? "Nave2" : "Nave2Low", GameObject.Find("spaceship1").renderer.material.name);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -33,13 +34,18 @@ public class HangarTests
 	{
 		Juego.Iniciar();
 		PlayerPrefs.SetFloat("Popularity", 50f);
-		Juego.Click("Start Game");
+		// The ship's data files are read the same where a comma is the decimal separator.
+		CultureInfo cultura = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+		try { Juego.Click("Start Game"); }
+		finally { CultureInfo.CurrentCulture = cultura; }
 		Assert.Equal("Hangar", Engine.scene);
 		Juego.Ve("Credits: 1000");
 		Juego.Ve("Rank: Rookie");
 		Assert.Equal(0.5f, Relleno("Popularity"), 2);
 		Dibujo("Box", "Sparrow");
 		Assert.Equal(250f / 557f, Relleno("Speed"), 2);
+		Assert.Equal(1f - 0.6f, Relleno("Aerodynamics"), 2);
 		// With a single ship the arrows change nothing.
 		Juego.Click(">");
 		Juego.Click("<");
@@ -101,6 +107,12 @@ public class HangarTests
 		Juego.Click("OK");
 		Juego.Ve("Credits: 100");
 		Juego.Ve("Current level: 0\nCost: 110 credits");
+		// With the notice up, Escape closes the panel, then asks to quit; the question still answers.
+		Juego.Click("Next Level");
+		Juego.Run("key escape");
+		Juego.Run("key escape");
+		Juego.Click("YES");
+		Assert.Equal("MainMenu", Engine.scene);
 	}
 
 	[Fact]
