@@ -810,8 +810,9 @@ public class RaceManager : Manager
                 //Segundo vertice de la pareja, vertice del límite derecho
                 Vector3 vertice2 = posicion_actual + Vector3.Cross(direccion, Vector3.up) * 40f;
 
-                // The texture's v coordinate follows the distance along the track.
-                distancia_recorrida += (posicion_actual - pos_anterior).magnitude;
+                // This adds squared step lengths, not distances, so the texture's v coordinate
+                // grows with the square of each step.
+                distancia_recorrida += (posicion_actual - pos_anterior).sqrMagnitude;
 
                 //Añade el vértice y el número del vértice
                 vertices[2 * (10 * wp + posicion)] = matrizConversionLocal.MultiplyPoint(vertice1);
@@ -829,7 +830,7 @@ public class RaceManager : Manager
         //Último vértice
         vertices[2 * (numWP+1)*10] = vertices[0];
         vertices[2 * (numWP+1)*10 + 1] = vertices[1];
-        distancia_recorrida += (waypoints[0].transform.position - new Vector3(0f, 5f, 0f) - pos_anterior).magnitude;
+        distancia_recorrida += (waypoints[0].transform.position - new Vector3(0f, 5f, 0f) - pos_anterior).sqrMagnitude;
 
         float v_tex2 = distancia_recorrida / 1600f;
         coordsTextura[2*(numWP +1)*10] = new Vector2(v_tex2,0);
