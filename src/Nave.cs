@@ -186,11 +186,11 @@ public abstract class Nave : MonoBehaviour
         {
             // While active, speed and acceleration are multiplied by 1 + 0.15*(level+1): 1.15 at
             // level 0, 1.45 at level 2.
-            return (1f) + (incremento_nivel_booster * ((float)getNivelBooster() + (1f)));
+            return 1f + incremento_nivel_booster * (getNivelBooster() + 1f);
         }
         else
         {
-            return (1f);
+            return 1f;
         }
     }
 
@@ -239,32 +239,32 @@ public abstract class Nave : MonoBehaviour
 
     public virtual int getCostTurbo()
     {
-        int num = getNivelTurbo();
+        int nivel = getNivelTurbo();
         // -1 means the upgrade is already at its maximum and cannot be bought.
-        if (num == max_nivel_turbo) return -1;
+        if (nivel == max_nivel_turbo) return -1;
         // Price grows linearly with the next level: 150, 300, 450.
-        return (num + 1) * 150;
+        return (nivel + 1) * 150;
     }
 
     public virtual int getCostAceleracion()
     {
-        int num = getNivelAceleracion();
-        if (num == max_nivel_aceleracion) return -1;
-        return (num + 1) * 110;
+        int nivel = getNivelAceleracion();
+        if (nivel == max_nivel_aceleracion) return -1;
+        return (nivel + 1) * 110;
     }
 
     public virtual int getCostGiro()
     {
-        int num = getNivelGiro();
-        if (num == max_nivel_giro) return -1;
-        return (num + 1) * 100;
+        int nivel = getNivelGiro();
+        if (nivel == max_nivel_giro) return -1;
+        return (nivel + 1) * 100;
     }
 
     public virtual int getCostBooster()
     {
-        int num = getNivelBooster();
-        if (num == max_nivel_booster) return -1;
-        return (num + 1) * 50;
+        int nivel = getNivelBooster();
+        if (nivel == max_nivel_booster) return -1;
+        return (nivel + 1) * 50;
     }
 
     /* aceleracion km/h^2 */
