@@ -174,7 +174,7 @@ public class HangarManager : Manager {
 				// Accepting sets credits to a fixed amount and sets the rank to 3, then ends the
 				// sequence.
 				jugador.setCreditos(10000000);
-				jugador.setLevel(3);
+				jugador.setLevel(Jugador.max_level);
 				pasoTruco = 0;
 			} else if(p == 2) {
 				pasoTruco = 0;
@@ -457,9 +457,9 @@ public class HangarManager : Manager {
 
 		// The bars are normalised against fixed maximums: 557 for speed and 72 for acceleration
 		// and steering. Example: 278.5 km/h fills half the bar.
-		DrawProgress(new Rect(10 + wNaveBox, 0, anchoNaveBox, h), velocidad / 557.0f);
-		DrawProgress(new Rect(10 + wNaveBox, h + 5, anchoNaveBox, h), aceleracion / 72.0f);
-		DrawProgress(new Rect(10 + wNaveBox, 2*(h + 5), anchoNaveBox, h), giro / 72.0f);
+		DrawProgress(new Rect(10 + wNaveBox, 0, anchoNaveBox, h), velocidad / ModeloNave.velocidad_tope);
+		DrawProgress(new Rect(10 + wNaveBox, h + 5, anchoNaveBox, h), aceleracion / ModeloNave.aceleracion_tope);
+		DrawProgress(new Rect(10 + wNaveBox, 2*(h + 5), anchoNaveBox, h), giro / ModeloNave.velocidad_giro_tope);
 		// A lower aerodynamics value draws a fuller bar.
 		DrawProgress(new Rect(10 + wNaveBox, 3*(h + 5), anchoNaveBox, h), 1.0f - aerodinamica);
 		label(new Rect(10 + wNaveBox, 0, anchoNaveBox, h), "Speed", skinInterfaz.GetStyle("LabelPopularity"));

@@ -272,7 +272,7 @@ public class RaceManager : Manager
 				tiempo_final_carrera += Time.deltaTime;
 			}
 			//Comprueba con todas las naves si han finalizado la carrera
-			for(int i = 1; i < 6; i++)
+			for(int i = 1; i < num_naves; i++)
 			{
 				if(naves[i].GetComponent<NaveMaquina>().finCarrera())
 				{
@@ -303,7 +303,7 @@ public class RaceManager : Manager
 		else if(final_carrera)
 		{
 			naves[0].GetComponent<NaveJugador>().moverPosFinal(puntoFinalCarrera);
-			for(int i = 1; i < 6; i++)
+			for(int i = 1; i < num_naves; i++)
 			{
 				naves[i].GetComponent<NaveMaquina>().moverPosFinal(puntoFinalCarrera + i * new Vector3(25, 0, 0));
 			}
@@ -872,7 +872,7 @@ public class RaceManager : Manager
 		GameObject naveJugador = GameObject.Find("NaveJugador");
 		naveJugador.GetComponent<NaveJugador>().copiar(naveABtener);
 		// The player's ship takes grid slot 0.
-		naveJugador.GetComponent<NaveJugador>().inicializarNave(3, 0, this, escenario.getNumWaypoints(), escenario.getDensidadAtmosfera());
+		naveJugador.GetComponent<NaveJugador>().inicializarNave(num_vueltas, 0, this, escenario.getNumWaypoints(), escenario.getDensidadAtmosfera());
 		GameObject naveObj = (GameObject) Instantiate(Resources.Load(temp.getNombrePrefab()+prefijoLow, typeof(GameObject)));
 		naveObj.name = "spaceship0";
 		naveObj.transform.parent = GameObject.Find("ElementosMoviles").transform;
@@ -911,7 +911,7 @@ public class RaceManager : Manager
 				nave.GetComponent<NaveMaquina>().setNivelAceleracion(UnityEngine.Random.Range(0, NaveJugador.num_niveles));
 				nave.GetComponent<NaveMaquina>().setNivelGiro(UnityEngine.Random.Range(0, NaveJugador.num_niveles));
 				nave.GetComponent<NaveMaquina>().setNivelTurbo(UnityEngine.Random.Range(0, NaveJugador.num_niveles));
-				nave.GetComponent<NaveMaquina>().setNivelBooster(UnityEngine.Random.Range(0, 2));
+				nave.GetComponent<NaveMaquina>().setNivelBooster(UnityEngine.Random.Range(0, Nave.max_nivel_booster));
 			}
 			else if(i == 1)
 			{
@@ -922,7 +922,7 @@ public class RaceManager : Manager
 				nave.GetComponent<NaveMaquina>().setNivelAceleracion(NaveJugador.num_niveles);
 				nave.GetComponent<NaveMaquina>().setNivelGiro(NaveJugador.num_niveles);
 				nave.GetComponent<NaveMaquina>().setNivelTurbo(NaveJugador.num_niveles);
-				nave.GetComponent<NaveMaquina>().setNivelBooster(2);
+				nave.GetComponent<NaveMaquina>().setNivelBooster(Nave.max_nivel_booster);
 			}
 			else if(i == 2)
 			{
@@ -931,7 +931,7 @@ public class RaceManager : Manager
                 nave.GetComponent<NaveMaquina>().setModelo(temp);
 				nave.GetComponent<NaveMaquina>().copiar(naveABtener);
 			}
-			nave.GetComponent<NaveMaquina>().inicializarNave(3, i, this, escenario.getNumWaypoints(), escenario.getDensidadAtmosfera());
+			nave.GetComponent<NaveMaquina>().inicializarNave(num_vueltas, i, this, escenario.getNumWaypoints(), escenario.getDensidadAtmosfera());
 			nave.GetComponent<NaveMaquina>().objeto_escudo = objetoEscudo;
 			nave.GetComponent<NaveMaquina>().raceManager = this;
 			naves[i] = nave;
@@ -1157,7 +1157,7 @@ public class RaceManager : Manager
 		{
 			// Ranks below 3 advance to a new rank. At rank 3 or above, reaching 100% popularity
 			// leads to the Hall of Fame instead.
-			if(jugador.getLevel() < 3)
+			if(jugador.getLevel() < Jugador.max_level)
 			{
 				nuevoNivel = true;
 				jugador.newLevel();

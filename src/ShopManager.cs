@@ -92,9 +92,9 @@ public class ShopManager : Manager
 						naveSiguiente();
 						// Bars are normalised against fixed maxima, e.g. 278.5 km/h fills half the
 						// speed bar (278.5/557).
-						DrawProgress(new Rect(10 + anchoBotonShip, 0, anchoBarras, altoBarras), fVelocidadMax/557);
-						DrawProgress(new Rect(10 + anchoBotonShip, altoBarras+5, anchoBarras, altoBarras), fAceleracion/72);
-						DrawProgress(new Rect(10 + anchoBotonShip, 2*(altoBarras+5), anchoBarras, altoBarras), fGiro/72);
+						DrawProgress(new Rect(10 + anchoBotonShip, 0, anchoBarras, altoBarras), fVelocidadMax/ModeloNave.velocidad_tope);
+						DrawProgress(new Rect(10 + anchoBotonShip, altoBarras+5, anchoBarras, altoBarras), fAceleracion/ModeloNave.aceleracion_tope);
+						DrawProgress(new Rect(10 + anchoBotonShip, 2*(altoBarras+5), anchoBarras, altoBarras), fGiro/ModeloNave.velocidad_giro_tope);
 						// Lower aerodynamics value draws a fuller bar, so a value of 0.2 shows as
 						// 80%.
 						DrawProgress(new Rect(10 + anchoBotonShip, 3*(altoBarras+5), anchoBarras, altoBarras), 1-fAero);
@@ -174,7 +174,7 @@ public class ShopManager : Manager
 	{
 		int idModeloSiguiente = modeloActual.getIdModelo() + 1;
 		
-		if(idModeloSiguiente <= 8)
+		if(idModeloSiguiente <= ModeloNave.total_modelos)
 		{
 			ModeloNave proximoModelo = new ModeloNave();
 			proximoModelo.cargarModelo(idModeloSiguiente);
