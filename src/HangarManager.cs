@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class HangarManager : Manager {
 
-	private const int precio_mejoras = 10;
+	private const int margen_panel = 10;
 
 	public GUISkin skinInterfaz;
 
@@ -194,24 +194,23 @@ public class HangarManager : Manager {
 				GUI.Box(new Rect(0,0,anchoCanvas,altoCanvas), string.Empty);
 
 				int númeroDeEscenarios = 8;
-				int escenariosPorColumna = 2;
-				// With 8 tracks in 2 columns this gives 4 rows. The variable named per row
-				// actually holds the row count.
-				int escenariosPorFila = númeroDeEscenarios/escenariosPorColumna;
+				int numeroColumnas = 2;
+				// With 8 tracks in 2 columns this gives 4 rows.
+				int numeroFilas = númeroDeEscenarios/numeroColumnas;
 				float ah = 10f;
 				float av = 10f;
 				// Each button's height divides the canvas among the 4 rows minus the margins, and
 				// its width is twice its height. Example: for a 400 px canvas, 400/4 - 10 - 2.5 =
 				// 87.5 high and 175 wide.
-				float aEsc = (altoCanvas / escenariosPorFila) - ah - ah / escenariosPorFila;
-				float altEsc = aEsc * 2f;
+				float altoEscenario = (altoCanvas / numeroFilas) - ah - ah / numeroFilas;
+				float anchoEscenario = altoEscenario * 2f;
 				for(int i = 1;  i <= númeroDeEscenarios; i++ ) {
 					// Track i goes to column (i-1)%2 and row (i-1)/2. Tracks 1 and 2 share row 1,
 					// and so on.
-					int columnaActual = ((i-1) % escenariosPorColumna) + 1;
-					int filaActual = 1 + (i-1)/escenariosPorColumna;
+					int columnaActual = ((i-1) % numeroColumnas) + 1;
+					int filaActual = 1 + (i-1)/numeroColumnas;
 				   	// texturasEscenarios must hold at least 8 textures, one per track in id order.
-				   	if(boton(new Rect((columnaActual-1) * (altEsc+av) + av, (filaActual-1) * (aEsc+ah) + ah,altEsc,aEsc), texturasEscenarios[i-1], skinInterfaz.GetStyle("BotonEscenario"))) {
+				   	if(boton(new Rect((columnaActual-1) * (anchoEscenario+av) + av, (filaActual-1) * (altoEscenario+ah) + ah,anchoEscenario,altoEscenario), texturasEscenarios[i-1], skinInterfaz.GetStyle("BotonEscenario"))) {
 						// Loading the track makes it the current selection for the info panel, the
 						// description and the race start.
 						escenario.cargarEscenario(i);
@@ -226,9 +225,9 @@ public class HangarManager : Manager {
 
 				// The info panel starts to the right of both button columns and their three
 				// margins.
-				float anchoInfo = 3f * av + 2f * altEsc;
+				float anchoInfo = 3f * av + 2f * anchoEscenario;
 				float altoInfo = ah;
-				float anchoTextoInfo = anchoCanvas - (4f * av + 2f * altEsc);
+				float anchoTextoInfo = anchoCanvas - (4f * av + 2f * anchoEscenario);
 				float anchoTexto = (2f * anchoTextoInfo) / 3f - 30f;
 				float altoTexto = altoCanvas - 2f * ah;
 				GUI.Box(new Rect(anchoInfo,altoInfo,anchoTextoInfo,altoTexto), string.Empty);
@@ -281,12 +280,11 @@ public class HangarManager : Manager {
 
 				float hLogros = fontSizes[fuenteSeleccionada]+8*(Screen.height/320f);
 				if(Screen.width > 480) {
-					// precio_mejoras is used here only as a 10 px width margin. It is not a price.
-					boton(new Rect(6, hLogros, Screen.width/5-precio_mejoras, altoBotones), LanguageManager.Instance.ReadKey("Credits") + ": " + jugador.getCreditos(), skinInterfaz.GetStyle("BotonIcono"));
+					boton(new Rect(6, hLogros, Screen.width/5-margen_panel, altoBotones), LanguageManager.Instance.ReadKey("Credits") + ": " + jugador.getCreditos(), skinInterfaz.GetStyle("BotonIcono"));
 				} else {
-					boton(new Rect(6, hLogros, Screen.width/5-precio_mejoras, altoBotones), "Cr: " + jugador.getCreditos(), skinInterfaz.GetStyle("BotonIcono"));
+					boton(new Rect(6, hLogros, Screen.width/5-margen_panel, altoBotones), "Cr: " + jugador.getCreditos(), skinInterfaz.GetStyle("BotonIcono"));
 				}
-				boton(new Rect(6, altoBotones + hLogros, Screen.width/5-precio_mejoras, altoBotones), LanguageManager.Instance.ReadKey("Rank") + ": " + jugador.nombreLevel(),skinInterfaz.GetStyle("BotonIcono"));
+				boton(new Rect(6, altoBotones + hLogros, Screen.width/5-margen_panel, altoBotones), LanguageManager.Instance.ReadKey("Rank") + ": " + jugador.nombreLevel(),skinInterfaz.GetStyle("BotonIcono"));
 
 				// barra de popularidad
 				float ah = hLogros/2;
@@ -628,18 +626,18 @@ public class HangarManager : Manager {
 			GUI.Box(new Rect(0,0,anchoCanvas,altoCanvas), string.Empty);
 
 			int númeroDeEscenarios = 8;
-			int escenariosPorColumna = 2;
-			int escenariosPorFila = númeroDeEscenarios/escenariosPorColumna;
+			int numeroColumnas = 2;
+			int numeroFilas = númeroDeEscenarios/numeroColumnas;
 			float ah = 10f;
 			float av = 10f;
 			// Rows are sized for 5 here, not 4, to leave one row for the Victories and Merits
 			// buttons.
-			float aEsc = ((altoCanvas) / (escenariosPorFila+1)) - ah - ah / escenariosPorFila;
-			float altEsc = aEsc*2;
+			float altoEscenario = ((altoCanvas) / (numeroFilas+1)) - ah - ah / numeroFilas;
+			float anchoEscenario = altoEscenario*2;
 			for(int i = 1;  i <= númeroDeEscenarios; i++ ) {
-				int columnaActual = ((i-1) % escenariosPorColumna) + 1;
-				int filaActual = 1 + (i-1)/escenariosPorColumna;
-				if(boton(new Rect((columnaActual-1) * (altEsc+av) + av, (filaActual-1) * (aEsc+ah) + ah,altEsc,aEsc), texturasEscenarios[i-1], skinInterfaz.GetStyle("BotonEscenario"))) {
+				int columnaActual = ((i-1) % numeroColumnas) + 1;
+				int filaActual = 1 + (i-1)/numeroColumnas;
+				if(boton(new Rect((columnaActual-1) * (anchoEscenario+av) + av, (filaActual-1) * (altoEscenario+ah) + ah,anchoEscenario,altoEscenario), texturasEscenarios[i-1], skinInterfaz.GetStyle("BotonEscenario"))) {
 					escenario.cargarEscenario(i);
 					mostrarAviso = false;
 					escenarioSeleccionadoLogros = escenario.getIdEscenario();
@@ -653,7 +651,7 @@ public class HangarManager : Manager {
 					}
 				}
 			}
-			if(boton(new Rect(av,escenariosPorFila*(aEsc+ah) + ah,altEsc,aEsc), texturaVictorias, skinInterfaz.GetStyle("BotonEscenario"))) {
+			if(boton(new Rect(av,numeroFilas*(altoEscenario+ah) + ah,anchoEscenario,altoEscenario), texturaVictorias, skinInterfaz.GetStyle("BotonEscenario"))) {
 				// Ids 9 and 10 stand for the Victories and Merits groups, beyond the 8 tracks.
 				// Their achievements are looked up with track id 0.
 				escenarioSeleccionadoLogros = númeroDeEscenarios + 1;
@@ -661,14 +659,14 @@ public class HangarManager : Manager {
 				textoTituloLogros = LanguageManager.Instance.ReadKey("Victories");
 				logroSeleccionadoLogros=0;
 			}
-			if(boton(new Rect(2*av+altEsc,escenariosPorFila*(aEsc+ah) + ah,altEsc,aEsc), texturaMerits, skinInterfaz.GetStyle("BotonEscenario"))) {
+			if(boton(new Rect(2*av+anchoEscenario,numeroFilas*(altoEscenario+ah) + ah,anchoEscenario,altoEscenario), texturaMerits, skinInterfaz.GetStyle("BotonEscenario"))) {
 				escenarioSeleccionadoLogros = númeroDeEscenarios + 2;
 				descripcionLogro = jugador.getDescripcionLogro(0, "Trophy Collector");
 				textoTituloLogros = LanguageManager.Instance.ReadKey("Pilot Merits");
 				logroSeleccionadoLogros=0;
 			}
 
-			float anchoInfo = 2 * (altEsc + av) + 20;
+			float anchoInfo = 2 * (anchoEscenario + av) + 20;
 			float altInfo = ah;
 			float anchoTextoInfo = anchoCanvas - anchoInfo - 10;
 			float altoTexto = altoCanvas - 20;

@@ -41,11 +41,11 @@ public class Help : Manager
 			GUI.Box(new Rect(0,0,Screen.width,Screen.height),string.Empty);
 			// pregunta() returns 1 to leave for MainMenu and 2 to drop the prompt. Any other value
 			// keeps the prompt open on the next frame.
-			int deleteConfirmation = pregunta();
-			if(deleteConfirmation == 1){
+			int respuesta = pregunta();
+			if(respuesta == 1){
 				Application.LoadLevel("MainMenu");
 			}
-			else if(deleteConfirmation == 2){
+			else if(respuesta == 2){
 				salir = false;
 			}
 			

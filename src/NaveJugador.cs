@@ -70,10 +70,10 @@ public class NaveJugador : Nave {
 	
 	protected override void OnCollisionEnter(Collision collision) {
 		base.OnCollisionEnter(collision);
-		float relativeVelocityMagnitude = collision.relativeVelocity.sqrMagnitude;
+		float relativeVelocitySqrMagnitude = collision.relativeVelocity.sqrMagnitude;
 		// The squared relative speed is clamped to 25..2500 and mapped linearly to a volume
 		// between 0.2 and 1.2.
-		float clampedVelocity = Mathf.Clamp (relativeVelocityMagnitude, 25, 2500);
+		float clampedVelocity = Mathf.Clamp (relativeVelocitySqrMagnitude, 25, 2500);
 		float mappedVolume = Mathf.Lerp (0.2f, 1.2f, clampedVelocity/2500);
 
         raceManager.reproducirColision(mappedVolume);

@@ -177,8 +177,8 @@ public class NaveMaquina : Nave {
     }
 
     /* girar la nave para darle mas realismo */
-    float anguloInclinacion1 = Mathf.Clamp(velocidad_giro, -45f, 45f);
-    float transicion = anguloInclinacion1 - anguloInclinacion;
+    float anguloInclinacionObjetivo = Mathf.Clamp(velocidad_giro, -45f, 45f);
+    float transicion = anguloInclinacionObjetivo - anguloInclinacion;
     if (Mathf.Abs(transicion) > 0.1){
       // The visual roll approaches the target angle at 45 degrees per second instead of jumping.
       anguloInclinacion += (transicion > 0f ? 1f : -1f)*45f*Time.deltaTime;
@@ -215,9 +215,9 @@ public class NaveMaquina : Nave {
 	
       
 			posW = posD;
-			Vector3 dist2 = posI - naveColisiones.transform.position;//distanceToTarget
-			Vector3 dist1 = posD - naveColisiones.transform.position;
-			if(dist2.sqrMagnitude > dist1.sqrMagnitude){
+			Vector3 distI = posI - naveColisiones.transform.position;
+			Vector3 distD = posD - naveColisiones.transform.position;
+			if(distI.sqrMagnitude > distD.sqrMagnitude){
 		 		posW = posI;
 			}
 			Vector3 caminoObj = posW - transform.position;//path

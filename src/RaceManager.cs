@@ -227,12 +227,12 @@ public class RaceManager : Manager
 					    Vector2 toque = touch.position;
 					    // Touch positions start at the bottom of the screen, but GUI rectangles
 					    // start at the top, so y is flipped before testing the rectangles.
-					    Vector2 toque2 = new Vector2(toque.x, Screen.height - touch.position.y);
-					    if(rectangulo_acelerar.Contains(toque2))
+					    Vector2 toqueGUI = new Vector2(toque.x, Screen.height - touch.position.y);
+					    if(rectangulo_acelerar.Contains(toqueGUI))
 					    {
 						    valor_teclas = 1;
 					    }
-					    else if(rectangulo_decelerar.Contains(toque2))
+					    else if(rectangulo_decelerar.Contains(toqueGUI))
 					    {
 						    valor_teclas = -1;
 					    }
@@ -331,13 +331,13 @@ public class RaceManager : Manager
 				GUI.skin = skinResumen;
 				// From pregunta, 1 means quit to the hangar and 2 means keep racing. While the
 				// question is open, nothing else is drawn.
-				int salir2 = pregunta();
-				if(salir2 == 1)
+				int respuesta = pregunta();
+				if(respuesta == 1)
 				{
                     AdBuddizBinding.showAd();
 					Application.LoadLevel("Hangar");
 				}
-				else if(salir2 == 2)
+				else if(respuesta == 2)
 				{
 					salir = false;
 				}
@@ -866,14 +866,14 @@ public class RaceManager : Manager
 			prefijoLow = "Low";
 		}
 		
-		NaveJugador naveABtener = (NaveJugador) jugador.getNave();
-		ModeloNave temp = naveABtener.getModelo();
+		NaveJugador naveElegida = (NaveJugador) jugador.getNave();
+		ModeloNave modelo = naveElegida.getModelo();
 		//Nave jugador
 		GameObject naveJugador = GameObject.Find("NaveJugador");
-		naveJugador.GetComponent<NaveJugador>().copiar(naveABtener);
+		naveJugador.GetComponent<NaveJugador>().copiar(naveElegida);
 		// The player's ship takes grid slot 0.
 		naveJugador.GetComponent<NaveJugador>().inicializarNave(num_vueltas, 0, this, escenario.getNumWaypoints(), escenario.getDensidadAtmosfera());
-		GameObject naveObj = (GameObject) Instantiate(Resources.Load(temp.getNombrePrefab()+prefijoLow, typeof(GameObject)));
+		GameObject naveObj = (GameObject) Instantiate(Resources.Load(modelo.getNombrePrefab()+prefijoLow, typeof(GameObject)));
 		naveObj.name = "spaceship0";
 		naveObj.transform.parent = GameObject.Find("ElementosMoviles").transform;
 		naveObj.transform.localPosition = Vector3.zero;
@@ -900,14 +900,14 @@ public class RaceManager : Manager
 			objetoEscudo.transform.parent = nave.transform;
 			objetoEscudo.renderer.enabled = false;
 			nave.AddComponent("NaveMaquina");
-			temp = new ModeloNave();
+			modelo = new ModeloNave();
 			// Ships 3 to 5 get random models and levels. Random.Range with int arguments leaves
 			// out the upper bound, so the model runs from 1 to getMaxModelo() and the levels from
 			// 0 to num_niveles - 1.
 			if(i > 2)
 			{
-				temp.cargarModelo(UnityEngine.Random.Range(1, escenario.getMaxModelo()+1));
-                nave.GetComponent<NaveMaquina>().setModelo(temp);
+				modelo.cargarModelo(UnityEngine.Random.Range(1, escenario.getMaxModelo()+1));
+                nave.GetComponent<NaveMaquina>().setModelo(modelo);
 				nave.GetComponent<NaveMaquina>().setNivelAceleracion(UnityEngine.Random.Range(0, NaveJugador.num_niveles));
 				nave.GetComponent<NaveMaquina>().setNivelGiro(UnityEngine.Random.Range(0, NaveJugador.num_niveles));
 				nave.GetComponent<NaveMaquina>().setNivelTurbo(UnityEngine.Random.Range(0, NaveJugador.num_niveles));
@@ -917,8 +917,8 @@ public class RaceManager : Manager
 			{
 				// Ship 1 is the strongest rival: it always gets the highest model and num_niveles
 				// in every level, one above anything the random range can give.
-				temp.cargarModelo(UnityEngine.Random.Range(escenario.getMaxModelo(), escenario.getMaxModelo()+1));
-                nave.GetComponent<NaveMaquina>().setModelo(temp);
+				modelo.cargarModelo(UnityEngine.Random.Range(escenario.getMaxModelo(), escenario.getMaxModelo()+1));
+                nave.GetComponent<NaveMaquina>().setModelo(modelo);
 				nave.GetComponent<NaveMaquina>().setNivelAceleracion(NaveJugador.num_niveles);
 				nave.GetComponent<NaveMaquina>().setNivelGiro(NaveJugador.num_niveles);
 				nave.GetComponent<NaveMaquina>().setNivelTurbo(NaveJugador.num_niveles);
@@ -927,9 +927,9 @@ public class RaceManager : Manager
 			else if(i == 2)
 			{
 				//La tercera es la del jugador
-				temp = naveABtener.getModelo();
-                nave.GetComponent<NaveMaquina>().setModelo(temp);
-				nave.GetComponent<NaveMaquina>().copiar(naveABtener);
+				modelo = naveElegida.getModelo();
+                nave.GetComponent<NaveMaquina>().setModelo(modelo);
+				nave.GetComponent<NaveMaquina>().copiar(naveElegida);
 			}
 			nave.GetComponent<NaveMaquina>().inicializarNave(num_vueltas, i, this, escenario.getNumWaypoints(), escenario.getDensidadAtmosfera());
 			nave.GetComponent<NaveMaquina>().objeto_escudo = objetoEscudo;
@@ -943,9 +943,9 @@ public class RaceManager : Manager
 			masa.angularDrag = 10f;
 			colisiones.radius = 7.75f;
 			
-			GameObject objetoNaveNave = (GameObject) Instantiate(Resources.Load(temp.getNombrePrefab()+prefijoLow, typeof(GameObject)));
-			objetoNaveNave.name = "spaceship"+i;
-			objetoNaveNave.transform.parent = nave.transform;
+			GameObject objetoNave = (GameObject) Instantiate(Resources.Load(modelo.getNombrePrefab()+prefijoLow, typeof(GameObject)));
+			objetoNave.name = "spaceship"+i;
+			objetoNave.transform.parent = nave.transform;
 			
 			sanciones[i] = 0;
 		}
@@ -1320,9 +1320,9 @@ public class RaceManager : Manager
 		
         float width = posicion.width * Mathf.Clamp(progreso, 0f, 1f);
         // The filled part is never narrower than 50 px, so even zero speed shows a stub.
-        if (width < distancia_aviso_colision)
+        if (width < 50f)
         {
-            width = distancia_aviso_colision;
+            width = 50f;
         }
 		progressForegroundTexture.pixelInset = new Rect(posicion.x, posicion.y, width, posicion.height);
 		// The colour fades from green to red as speed rises, and is halved to darken it.
@@ -1411,7 +1411,7 @@ public class RaceManager : Manager
 		}
 		int auxAnterior = -1;
 		int auxPosterior = -1;
-		float time_prediction = nave.getTiempoWP(numero_vuelta, wp);
+		float tiempo_propio = nave.getTiempoWP(numero_vuelta, wp);
 
 		//Comprueba las posiciones de las otras naves
 		for(int i = 0; i < num_naves; i++)
@@ -1435,7 +1435,7 @@ public class RaceManager : Manager
 				{
 					// Ships that already passed this gate earlier push this ship back to one place
 					// behind them. A time of 0 or less counts as not passed.
-					if(tiempo_otro > 0 && tiempo_otro < time_prediction)
+					if(tiempo_otro > 0 && tiempo_otro < tiempo_propio)
 					{
 						if(pos_otro >= posicion)
 						{
@@ -1447,11 +1447,11 @@ public class RaceManager : Manager
 							// When the player passes a gate behind a computer ship, that ship
 							// slows by up to 5% as the gap grows toward 3 s. A computer ship ahead
 							// of the player is the reverse case and speeds up by up to 30%.
-							naves[i].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 0.95f, Mathf.Clamp(time_prediction - tiempo_otro, 0,3)/3));
+							naves[i].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 0.95f, Mathf.Clamp(tiempo_propio - tiempo_otro, 0,3)/3));
 						}
 						else if(i == 0)
 						{
-							naves[idNave].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 1.3f, Mathf.Clamp(time_prediction - tiempo_otro, 0,3)/3));
+							naves[idNave].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 1.3f, Mathf.Clamp(tiempo_propio - tiempo_otro, 0,3)/3));
 						}
 
 					}
@@ -1466,11 +1466,11 @@ public class RaceManager : Manager
 						}
 						if(i == 0)
 						{
-							naves[idNave].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 0.95f, Mathf.Clamp(tiempo_otro - time_prediction, 0,3)/3));
+							naves[idNave].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 0.95f, Mathf.Clamp(tiempo_otro - tiempo_propio, 0,3)/3));
 						}
 						else if(idNave == 0)
 						{
-							naves[i].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 1.3f, Mathf.Clamp(tiempo_otro - time_prediction, 0,3)/3));
+							naves[i].GetComponent<NaveMaquina>().setVariacionAtributos(Mathf.Lerp( 1f, 1.3f, Mathf.Clamp(tiempo_otro - tiempo_propio, 0,3)/3));
 						}
 					}
 				}
@@ -1523,16 +1523,16 @@ public class RaceManager : Manager
 		}
 		int numeroVuelta = naves[0].GetComponent<NaveJugador>().getNumeroVuelta();
 		float tiempo = naves[0].GetComponent<NaveJugador>().getTiempoWP(numeroVuelta, ultimo_waypoint);
-		float tiempo_temp;
+		float tiempo_anterior;
 		
 		//Texto la posición anterior
 		if(posicion_sector > 1 && id_nave_anterior > 0)
 		{
-			tiempo_temp = naves[id_nave_anterior].GetComponent<NaveMaquina>().getTiempoWP(numeroVuelta, ultimo_waypoint);
+			tiempo_anterior = naves[id_nave_anterior].GetComponent<NaveMaquina>().getTiempoWP(numeroVuelta, ultimo_waypoint);
             textoPosicionSector[0,0] = textoOrdinal(posicion_sector-1);
             // This is the time gap to the ship ahead, read from its time at the same gate on the
             // same lap.
-            textoPosicionSector[0,1] = String.Format("{0:00.00}", tiempo_temp - tiempo );
+            textoPosicionSector[0,1] = String.Format("{0:00.00}", tiempo_anterior - tiempo );
 		}
 		else
 		{
