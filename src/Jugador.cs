@@ -108,7 +108,7 @@ public class Jugador : MonoBehaviour
 	/*	NAVES	*/
 	public Nave getNave()
 	{
-		return (NaveJugador) naves[naveActual];
+		return (Nave) naves[naveActual];
 	}
 
 	/// <summary>The next owned ship becomes the current one; null when there is no other ship.</summary>

@@ -30,12 +30,6 @@ public class Logros
         mDescripciones[1] = new Hashtable();
 
         //Copiar logros de los distintos escenarios
-        int logrosVictorias = 0;
-        int logrosLapRecord = 0;
-        int logrosRaceRecord = 0;
-        int logrosPerfectLap = 0;
-        int logrosPerfectRace = 0;
-
         // Tracks are numbered 1 to 8. PlayerPrefs keys are the achievement name followed by the
         // track number, for example "Lap Record3". A missing key reads 0, meaning not earned.
         for (int i = 1; i <= 8; i++) {
@@ -48,24 +42,14 @@ public class Logros
             // table is new on every load.
             mLogros[i].Add("Podium", podium);
             bool victoria =  PlayerPrefs.GetInt("Victory" + i) > 0;            
-            if(victoria)
-                logrosVictorias++;
             mLogros[i].Add("Victory", victoria);
             bool lapRecord =  PlayerPrefs.GetInt("Lap Record" + i) > 0;
-            if(lapRecord)
-                logrosLapRecord++;            
             mLogros[i].Add("Lap Record", lapRecord);
             bool raceRecord =  PlayerPrefs.GetInt("Race Record" + i) > 0;
-            if(raceRecord)
-                logrosRaceRecord++;            
             mLogros[i].Add("Race Record", raceRecord);
             bool perfectLap =  PlayerPrefs.GetInt("Perfect Lap" + i) > 0;
-            if(perfectLap)
-                logrosPerfectLap++;            
             mLogros[i].Add("Perfect Lap", perfectLap);
             bool perfectRace =  PlayerPrefs.GetInt("Perfect Race" + i) > 0;
-            if(perfectRace)
-                logrosPerfectRace++;            
             mLogros[i].Add("Perfect Race", perfectRace);
         }
 

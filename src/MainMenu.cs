@@ -49,7 +49,7 @@ public class MainMenu : Manager {
 			m_BillingController.GetComponent<BillingController>().ComprobarPublicidad();
 		}
 		
-		m_TamanoBanner = 95 * ((float)Screen.dpi / 160f);
+		m_TamanoBanner = 95 * (Screen.dpi / 160f);
 		if(m_TamanoBanner < 95)
 		{
 			m_TamanoBanner = 95;

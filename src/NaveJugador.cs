@@ -16,7 +16,7 @@ public class NaveJugador : Nave {
 		
 		// Player options are read from stored preferences, with vibration off, and filtering and
 		// sensitivity at 1, by default.
-		mVibrar = PlayerPrefs.GetInt("Vibrate", 0) > 0 ? true : false;
+		mVibrar = PlayerPrefs.GetInt("Vibrate", 0) > 0;
 		mSensibilidadFiltrado = PlayerPrefs.GetFloat("Filter", 1);
 		mSensibilidadGiro = PlayerPrefs.GetFloat("Sensitivity", 1);
 	}
@@ -42,7 +42,7 @@ public class NaveJugador : Nave {
 		// 90 degrees from the left axis means a level device; the deviation, scaled by
 		// sensitivity, is limited to ±45 degrees.
 		float anguloGiroNave = Mathf.Clamp((angulo - 90) * mSensibilidadGiro , -45.0f, 45.0f);
-		transform.Find("ElementosMoviles").transform.localRotation = Quaternion.Euler (anguloGiroNave, 0, 0);
+		transform.Find("ElementosMoviles").localRotation = Quaternion.Euler (anguloGiroNave, 0, 0);
 
 
 

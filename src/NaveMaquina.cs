@@ -183,7 +183,7 @@ public class NaveMaquina : Nave {
       // The visual roll approaches the target angle at 45 degrees per second instead of jumping.
       anguloInclinacion += (transicion > 0f ? 1f : -1f)*45f*Time.deltaTime;
     }
-    transform.Find("spaceship" + idNave).transform.localRotation = Quaternion.Euler(270f + anguloInclinacion, 0, 0);
+    transform.Find("spaceship" + idNave).localRotation = Quaternion.Euler(270f + anguloInclinacion, 0, 0);
 
 	}
 
@@ -202,19 +202,16 @@ public class NaveMaquina : Nave {
 		float correccion_evitar_colision = 0f;
     	if(naveColisiones) {
       		Vector3 posicionNave = naveColisiones.transform.position - transform.position;
-      /*tamaño naves originalmente cilindro escalado */
-      		float radioColision = 15.5f; 
 
 		Vector3 haciaAdelante = transform.TransformDirection(-Vector3.right);
 		// Only ships ahead are avoided; the ship steers to the gate side, 19.5 m from the centre,
 		// that is further from the other ship.
 		if (Vector3.Dot(haciaAdelante, posicionNave) >= 0){
-			Vector3 posW = haciaAdelante;
 			Vector3 posD = waypoint.transform.TransformPoint(new Vector3(19.5f, 0f, 0f));//posD
 			Vector3 posI = waypoint.transform.TransformPoint(new Vector3(-19.5f, 0f, 0f));//posI
 	
       
-			posW = posD;
+			Vector3 posW = posD;
 			Vector3 distI = posI - naveColisiones.transform.position;
 			Vector3 distD = posD - naveColisiones.transform.position;
 			if(distI.sqrMagnitude > distD.sqrMagnitude){

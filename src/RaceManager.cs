@@ -252,7 +252,7 @@ public class RaceManager : Manager
 					// pitch ramps back down.
 					if(tiempo >= NaveJugador.tiempo_uso_booster - 0.3f)
 					{
-						camaraNave.transform.Translate((-20f) * Vector3.forward * Time.deltaTime);
+						camaraNave.transform.Translate(-20f * Vector3.forward * Time.deltaTime);
 						pitchFactor = 1f + (NaveJugador.tiempo_uso_booster - tiempo) / 0.3f;
 					}
 					else if(tiempo <= 0.3f)
@@ -733,7 +733,7 @@ public class RaceManager : Manager
 		waypoints = new GameObject[numeroWP + 1];
 		for(int i = 0; i <= numeroWP; i++)
 		{
-			waypoints[i] = (GameObject)GameObject.Find("WP" + i);
+			waypoints[i] = GameObject.Find("WP" + i);
 			
             string nombremalla = "waypointmesh";
             if(i == 0)
@@ -779,8 +779,6 @@ public class RaceManager : Manager
 
         Matrix4x4 matrizConversionLocal = goCircuito.transform.worldToLocalMatrix;
         Vector3 pos_anterior = waypoints[0].transform.position - new Vector3(0f, 5f, 0f);
-		
-		float y_anterior = pos_anterior.y;
 
         float distancia_recorrida = 0;
 
@@ -788,17 +786,14 @@ public class RaceManager : Manager
         {
             for (int posicion = 0; posicion < 10; posicion++)
             {
-                float wp1 = wp;
-                float pos1 = posicion;
-
 				// The second argument picks segment wp, and the parameter runs from wp to wp + 0.9
 				// inside it.
-				Vector2 posicion_2d = getValorSpline(wp1 + 0.1f * pos1, wp);
+				Vector2 posicion_2d = getValorSpline(wp + 0.1f * posicion, wp);
 				Vector3 posicion_actual = new Vector3(posicion_2d.x, 15f, posicion_2d.y);
 				
 				// A point 0.001 further along the curve gives the local direction, and the
 				// ribbon's sideways edge is built from it.
-				Vector2 posicion_2d2 = getValorSpline(wp1 + 0.1f * pos1 + 0.001f, wp);
+				Vector2 posicion_2d2 = getValorSpline(wp + 0.1f * posicion + 0.001f, wp);
 				Vector3 posicion_actual2 = new Vector3(posicion_2d2.x, posicion_actual.y, posicion_2d2.y);
 				
                 //Obtiene la derecha del camino

@@ -55,7 +55,7 @@ public class ShopManager : Manager
 						GUI.Label(new Rect(6,30, Screen.width/5 - 10, altoPanelInferior/5), "Cr.: " + jugador.getCreditos().ToString("n0"));
 					GUI.Label(new Rect(6,altoPanelInferior/5 + 30, Screen.width/5 - 10, altoPanelInferior/5), LanguageManager.Instance.ReadKey("Rank") + ": " + jugador.nombreLevel());
 					// Support is read as a percentage, so 50 fills half the bar.
-					DrawProgress(new Rect(6, 2*altoPanelInferior/5 + 30, Screen.width/5 - 12, fontSizes[fuenteSeleccionada] + 8), ((float)jugador.getApoyo())/100);
+					DrawProgress(new Rect(6, 2*altoPanelInferior/5 + 30, Screen.width/5 - 12, fontSizes[fuenteSeleccionada] + 8), jugador.getApoyo()/100);
 					label(new Rect(6, 2*altoPanelInferior/5 + 30, Screen.width/5 - 12, fontSizes[fuenteSeleccionada] + 8), LanguageManager.Instance.ReadKey("Popularity"),skinInterfaz.GetStyle("LabelPopularity"));
 			GUI.EndGroup();
 			
