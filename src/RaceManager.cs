@@ -1502,18 +1502,12 @@ public class RaceManager : Manager
 	
 	private void actualizarTextoWP()
 	{
-		// A fresh array is built each time; every row is filled below, empty where nothing is shown.
-		textoPosicionSector = new string[num_vueltas, 2]; //Primera columna posición, segunda columna tiempo
+		// Every row is written below, empty where nothing is shown. Before the player's first gate
+		// the rows stay as Start left them, empty.
 		//Si es anterior al primer WP no lo mostrará
 		int ultimo_waypoint = naves[0].GetComponent<NaveJugador>().getUltimoWP();
-		// Nothing is shown before the player's first gate.
 		if(ultimo_waypoint < 0)
 		{
-			for(int i = 0; i < num_vueltas; i++)
-			{
-				textoPosicionSector[i,0] = string.Empty;
-				textoPosicionSector[i,1] = string.Empty;
-			}
 			return;
 		}
 		int numeroVuelta = naves[0].GetComponent<NaveJugador>().getNumeroVuelta();
